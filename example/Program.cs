@@ -51,7 +51,7 @@ public static class Game
         }
         if (scene.name == "TitleScreen")
         {
-            var music = new GameObject("Music");
+            var music = new GameObject("Music") { tag = "Music" };
             AudioSource source = music.AddComponent<AudioSource>();
             source.clip = new AudioClip(120f);
             source.loop = true;
@@ -145,16 +145,17 @@ public static class Game
             GameObject black = GameObject.Find("BlackScreen(Clone)");
             GameObject camera = GameObject.Find("Main Camera");
             line += $" | triangle {At(triangle)} rot {Angle(triangle)} gravity {triangle.GetComponent<PlayerMove>().currentGravity}"
-                + $" {state} sound {(triangle.GetComponent<AudioSource>().isPlaying ? "on" : "off")}"
+                + $" {state}{(triangle.GetComponent<SpriteRenderer>().flipX ? " flipX" : "")} sound {(triangle.GetComponent<AudioSource>().isPlaying ? "on" : "off")}"
                 + $" | gears inside {Angle(GameObject.Find("InsideGear"))} outside {Angle(GameObject.Find("OutsideGear"))}"
+                + $" | background {Angle(GameObject.Find("BackgroundGearCW"))} {Angle(GameObject.Find("BackgroundGearCCW"))}"
                 + $" | black {(black == null ? "-" : black.GetComponent<SpriteRenderer>().color.a.ToString("0.00"))}"
                 + $" | camera {At(camera)} size {camera.GetComponent<Camera>().orthographicSize:0.00}";
         }
-        AudioSource music = GameObject.Find("Music")?.GetComponent<AudioSource>();
-        return line + $" | music {(music != null && music.isPlaying ? "on" : "off")}";
+        int music = GameObject.FindGameObjectsWithTag("Music").Count(o => o.GetComponent<AudioSource>().isPlaying);
+        return line + $" | music playing {music}";
     }
 
     static string At(GameObject o) => $"({o.transform.position.x:0.00}, {o.transform.position.y:0.00})";
 
-    static string Angle(GameObject o) => o.transform.eulerAngles.z.ToString("0");
+    static string Angle(GameObject o) => o.transform.eulerAngles.z.ToString("0.#");
 }

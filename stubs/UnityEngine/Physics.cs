@@ -29,9 +29,10 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hit = new RaycastHit2D();
+            Vector2 dir = direction.normalized;
             foreach (Collider2D c in Colliders().Where(c => ((1 << c.gameObject.layer) & layerMask) != 0))
             {
-                float d = c.RayDistance(origin, direction.normalized);
+                float d = c.RayDistance(origin, dir);
                 if (d <= distance && (hit.collider == null || d < hit.distance))
                 {
                     hit = new RaycastHit2D { collider = c, distance = d };

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 // runs frames with the keys typed on standard input and prints a line of what a player would see.
 public static class Game
 {
-    public const int WallLayer = 8;
+    const int WallLayer = 8;
     static readonly string[] Levels = { "FirstLevel", "SecondLevel", "ThirdLevel", "FourthLevel", "FifthLevel", "ComplexLevel" };
 
     public static void Main()
@@ -117,7 +117,7 @@ public static class Game
         cameraMove.maxCameraLoc.transform.position = new Vector3(8f, 6f, 0f);
     }
 
-    static void Wall(string name, float x, float y, float width, float height)
+    public static void Wall(string name, float x, float y, float width, float height)
     {
         var wall = new GameObject(name) { layer = WallLayer };
         wall.transform.position = new Vector3(x, y, 0f);

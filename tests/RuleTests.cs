@@ -11,9 +11,7 @@ public class RuleTests
     public void WithoutRoomAboveItStaysWithoutSpace(float x, float y, float width)
     {
         Play.Load("FirstLevel");
-        var wall = new GameObject("Low") { layer = Game.WallLayer };
-        wall.transform.position = new Vector3(x, y, 0f);
-        wall.AddComponent<BoxCollider2D>().size = new Vector2(width, 1f);
+        Game.Wall("Low", x, y, width, 1f);
         Play.Frames(60);
         Assert.Equal(0.5f, Play.Position.y, 3);
         Assert.Equal(UP, Play.Move.currentGravity);

@@ -52,8 +52,7 @@ namespace UnityEngine
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
-            t = Math.Clamp(t, 0f, 1f);
-            float z = a.z + (b.z - a.z) * t, w = a.w + (b.w - a.w) * t, length = (float)Math.Sqrt(z * z + w * w);
+            float z = Mathf.Lerp(a.z, b.z, t), w = Mathf.Lerp(a.w, b.w, t), length = (float)Math.Sqrt(z * z + w * w);
             return new Quaternion { z = z / length, w = w / length };
         }
     }

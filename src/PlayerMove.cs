@@ -298,6 +298,7 @@ public class PlayerMove : MonoBehaviour
         if (result.collider != null)
         {
             float distance = result.distance - (3.5f * colliderHeight);
+            if (distance < 0f) { distance = 0f; } // a roof this close: the spin ends at once
             percentageSpun = 0f;
             secondsToSpin = Mathf.Sqrt((2 * distance) / Physics2D.gravity.magnitude);
 

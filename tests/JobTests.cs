@@ -32,6 +32,13 @@ public class JobTests
         Assert.InRange(Play.Position.y, 7.4f, 7.5f);
         Assert.Equal(180f, Play.Triangle.transform.eulerAngles.z);
         Assert.Equal(-9.8f, Physics2D.gravity.y);
+
+        Play.Load("FirstLevel");
+        Game.Wall("Low", 0f, 4.8f, 4f, 1f); // room to flip, but nearer at take-off than the 3.5 heights the spin time leaves out
+        Play.Frames(50);
+        Play.Frames(10, KeyCode.Space);
+        Assert.Equal(180f, Play.Triangle.transform.eulerAngles.z);
+        Assert.InRange(Play.Position.y, 3.7f, 3.8f); // it landed under it
     }
 
     [Fact]
@@ -99,6 +106,9 @@ public class JobTests
         Play.Load("FirstLevel");
         CameraMove.toZoomCounter = 0f;
         Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
+        Play.Frames(1, KeyCode.Space, KeyCode.Tab);
+        Play.Frames(30, KeyCode.Space);
+        Assert.Equal(8f, camera.orthographicSize); // Tab before any zoom: it stays
         Play.Frames(8, KeyCode.Space, KeyCode.A);
         Assert.Equal(Play.Position.x, camera.transform.position.x);
         Play.Frames(240, KeyCode.Space);

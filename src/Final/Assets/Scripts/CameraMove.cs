@@ -19,6 +19,7 @@ public class CameraMove : MonoBehaviour {
     {
         m_OrthographicCamera.enabled = true;
         m_OrthographicCamera.orthographic = true;
+        endSize = m_OrthographicCamera.orthographicSize;
     }
 
     void Update()

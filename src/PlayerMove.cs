@@ -120,8 +120,8 @@ public class PlayerMove : MonoBehaviour
         canSwapGravity = false;
 
         Vector2 newGravity = new Vector2(0, 0);
-        currentGravity = (GlobalGravityDirection)(((int)currentGravity + (int)2));
-        if ((int)currentGravity > (int)GlobalGravityDirection.LEFT)
+        currentGravity = (GlobalGravityDirection)((int)currentGravity + 2);
+        if (currentGravity > GlobalGravityDirection.LEFT)
         {
             currentGravity = (GlobalGravityDirection)((int)currentGravity - 4);
         }
@@ -151,11 +151,11 @@ public class PlayerMove : MonoBehaviour
         // Sets the Physics2d Engine Gravity to be some four axis directions
         Vector2 newGravity = new Vector2(0, 0);
         currentGravity = (GlobalGravityDirection)(((int)currentGravity + amountThePlayerRotates));
-        if ((int)currentGravity > (int)GlobalGravityDirection.LEFT)
+        if (currentGravity > GlobalGravityDirection.LEFT)
         {
             currentGravity = (GlobalGravityDirection)((int)currentGravity - 4);
         }
-        if ((int)currentGravity < (int)GlobalGravityDirection.UP)
+        if (currentGravity < GlobalGravityDirection.UP)
         {
             currentGravity = (GlobalGravityDirection)((int)currentGravity + 4);
         }

@@ -41,7 +41,7 @@ public class LevelComplete : MonoBehaviour
                 other.GetComponent<PlayerMove>().enabled = false;
                 gameObject.GetComponent<AudioSource>().Play();
                StartCoroutine(SoundAndWait());
-               spawnedGameObject = Instantiate(blackScreen, new Vector3(transform.position.x, transform.position.y, -9f), Quaternion.identity) as GameObject;
+               spawnedGameObject = Instantiate(blackScreen, new Vector3(transform.position.x, transform.position.y, -9f), Quaternion.identity);
             }
         }
     }

@@ -88,17 +88,17 @@ public class InsideCornerGear : MonoBehaviour {
 
             Vector3 moveVal = new Vector3(0, 0, 0);
 
-            switch ((int) currentGravity) {
-                case 0:
+            switch (currentGravity) {
+                case possibleGravityOptions.UP:
                     moveVal = new Vector3(0, .3f, 0);
                 break;
-                case 1:
+                case possibleGravityOptions.RIGHT:
                     moveVal = new Vector3(.3f, 0, 0);
                 break;
-                case 2:
+                case possibleGravityOptions.DOWN:
                     moveVal = new Vector3(0, -.3f, 0);
                 break;
-                case 3:
+                case possibleGravityOptions.LEFT:
                     moveVal = new Vector3(-.3f, 0, 0);
                 break;
                 default:

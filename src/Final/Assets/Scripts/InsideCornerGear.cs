@@ -57,13 +57,13 @@ public class InsideCornerGear : MonoBehaviour {
         transform.rotation = Quaternion.Lerp(Quaternion.Euler(0, 0, oldDegreeVal), Quaternion.Euler(0, 0, oldDegreeVal + numDegreesToRotate), percentageDone);
 
 
-        float rotateVal2 = 90;
+        float numDegreesToOrbitPlayer = 90;
         if (((int) goalGravity) - ((int) currentGravity) == 3 || ((int) goalGravity) - ((int) currentGravity) == -1 ) {
-            rotateVal2 *= -1;
+            numDegreesToOrbitPlayer *= -1;
         }   
         playerScript.gameObject.transform.RotateAround (gameObject.transform.position, 
                                                     Vector3.forward, 
-                                                    rotateVal2 * Time.deltaTime/rotationSpeed);
+                                                    numDegreesToOrbitPlayer * Time.deltaTime/rotationSpeed);
 
         int numDegreesToRotatePlayer = 90;
 

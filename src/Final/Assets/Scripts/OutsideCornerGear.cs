@@ -58,13 +58,13 @@ public class OutsideCornerGear : MonoBehaviour {
         transform.Rotate(new Vector3(0, 0, numDegreesToRotate*Time.deltaTime/rotationSpeed));
 
 
-        float rotateVal2 = 270;
+        float numDegreesToOrbitPlayer = 270;
         if ((goalMinusCurrent > 0 && goalMinusCurrent != 3) || goalMinusCurrent == -3 ) {
-            rotateVal2 *= -1;
+            numDegreesToOrbitPlayer *= -1;
         }   
         playerScript.gameObject.transform.RotateAround (gameObject.transform.position, 
                                                     Vector3.forward, 
-                                                    rotateVal2 * Time.deltaTime/rotationSpeed);
+                                                    numDegreesToOrbitPlayer * Time.deltaTime/rotationSpeed);
 
         int numDegreesToRotatePlayer = 90;
 
